@@ -772,7 +772,7 @@ namespace MyMusicSearch
         {
             try
             {
-                if (MediaPlayer.State == MediaState.Playing)
+                if (MediaPlayer.State != MediaState.Stopped)
                 {
                     MediaPlayer.Stop();
                     ApplicationBarIconButton btnPlay = (this.ApplicationBar.Buttons[2] as ApplicationBarIconButton);
