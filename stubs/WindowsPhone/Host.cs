@@ -33,7 +33,7 @@ namespace WindowsPhone
             string[] uri = (args.Length > 0 ? args[0] : StartPage).Split('?', 2);
             using (Stream xaml = app.GetType().Assembly.GetManifestResourceStream(uri[0].TrimStart('/')))
             {
-                string type = (string)XElement.Load(xaml).Attribute(XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
+                string type = (string)XElement.Load(xaml).Attribute(Xaml.X + "Class");
                 page = (PhoneApplicationPage)Activator.CreateInstance(app.GetType().Assembly.GetType(type));
             }
             ((PhoneApplicationFrame)app.RootVisual).Content = page;

@@ -13,7 +13,7 @@ namespace WindowsPhone
 {
     static class Xaml
     {
-        static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+        internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
         internal static void Load(object component, Stream stream)
         {
