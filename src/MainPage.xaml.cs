@@ -222,6 +222,8 @@ namespace MyMusicSearch
                 if (NavigationContext.QueryString.ContainsKey(strSongKey))
                 {
                     string selectedSong = NavigationContext.QueryString[strSongKey];
+                    // Read once, so a return to the page doesn't replay the bookmark.
+                    NavigationContext.QueryString.Remove(strSongKey);
                     foreach (Song song in mediaLibrary.Songs)
                     {
                         if (string.Compare(selectedSong, song.Name) == 0)
@@ -242,7 +244,8 @@ namespace MyMusicSearch
                     if (MediaPlayer.State == MediaState.Playing)
                     {
                         sngMySong = MediaPlayer.Queue.ActiveSong;
-                        lstMySongs.Add(sngMySong);
+                        if (!lstMySongs.Contains(sngMySong))
+                            lstMySongs.Add(sngMySong);
                     }
                 }
                 // This runs on every navigation, including returning to the page, to refresh the
@@ -283,6 +286,7 @@ namespace MyMusicSearch
                     item.PlayerContext[strSongKey] = sngMySong.Name;
                     Microsoft.Devices.MediaHistory mHistory = Microsoft.Devices.MediaHistory.Instance;
                     mHistory.WriteRecentPlay(item);
+                    item.ImageStream.Dispose();
                 }
             }
             catch (Exception ex)
@@ -551,6 +555,7 @@ namespace MyMusicSearch
                     }
                     BitmapImage image = new BitmapImage();
                     image.SetSource(stream);
+                    stream.Dispose();
 
                     imgAlbumArt.Source = image;
                 }
@@ -610,8 +615,12 @@ namespace MyMusicSearch
             {
                 // This is a one-minute tick, so the countdown has whole-minute resolution. The
                 // first decrement happens a full minute after Start.
-                timer = new DispatcherTimer { Interval = TimeSpan.FromMinutes(1) };
-                timer.Tick += OnTick;
+                // Loaded fires again on each return to the page, so the timer is made once.
+                if (timer == null)
+                {
+                    timer = new DispatcherTimer { Interval = TimeSpan.FromMinutes(1) };
+                    timer.Tick += OnTick;
+                }
             }
             catch
             {
@@ -685,6 +694,7 @@ namespace MyMusicSearch
                 if (bolBookmarked)
                 {
                     PlaySong();
+                    bolBookmarked = false;
                 }
             }
             catch (Exception ex)
@@ -705,6 +715,7 @@ namespace MyMusicSearch
                     if (!dt.IsEnabled)
                         dt.Start();
 
+                    bolUserPaused = false;
                     MediaPlayer.Play(sngMySong);
                     ApplicationBarIconButton btnPlay = (this.ApplicationBar.Buttons[2] as ApplicationBarIconButton);
                     btnPlay.IconUri = new Uri("/Images/appbar.transport.pause.rest.png", UriKind.Relative);
@@ -881,7 +892,10 @@ namespace MyMusicSearch
 
                 // Remove decimal place?
                 if (!allowDecimals)
+                {
+                    Array.Resize(ref charactersToRemove, charactersToRemove.Length + 1);
                     charactersToRemove[charactersToRemove.Length - 1] = ",";
+                }
 
                 // Remove all invalid characters
                 foreach (string character in charactersToRemove)

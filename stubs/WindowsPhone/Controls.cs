@@ -121,10 +121,7 @@ namespace System.Windows.Media.Imaging
 
         public void SetSource(Stream streamSource)
         {
-            using (streamSource)
-            {
-                Shown = Path.GetFileName(((FileStream)streamSource).Name);
-            }
+            Shown = Path.GetFileName(((FileStream)streamSource).Name);
         }
     }
 }

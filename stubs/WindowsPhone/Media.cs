@@ -156,10 +156,7 @@ namespace Microsoft.Devices
 
         public void WriteRecentPlay(MediaHistoryItem item)
         {
-            using (item.ImageStream)
-            {
-                Console.WriteLine("hub: recently played \"" + item.Title + "\", reopens " + WindowsPhone.Host.StartPage + "?" + string.Join("&", item.PlayerContext.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value))));
-            }
+            Console.WriteLine("hub: recently played \"" + item.Title + "\", reopens " + WindowsPhone.Host.StartPage + "?" + string.Join("&", item.PlayerContext.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value))));
         }
     }
 

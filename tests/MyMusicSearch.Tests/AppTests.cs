@@ -114,6 +114,8 @@ namespace MyMusicSearch.Tests
             Assert.Contains("status: Playing Beta", screens[4]);
             Assert.Contains("status: Stopped", screens[5]);
             Assert.Contains("play <appbar.transport.play.rest.png>", screens[5]);
+            // After a pause by the user, a song started by next still moves on at its end.
+            Assert.Contains("status: Playing Gamma", Screens(Run("tap btnPlay\ntap btnPlay\ntap btnNext\nwait 101"))[4]);
         }
 
         [Fact]
