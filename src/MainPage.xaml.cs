@@ -29,7 +29,7 @@ namespace MyMusicSearch
         bool bolUserPaused;
         bool bolBookmarked = false;
         DispatcherTimer dt;
-        int intPlayCount = 0;
+        int intPlayIndex = 0;
         Song sngMySong = null;
         DispatcherTimer timer;
         /// <summary>
@@ -103,8 +103,8 @@ namespace MyMusicSearch
                 {
                     // The stored setting is the string "0" or "1". Only "0" asks again, and any
                     // other value disables idle detection without a prompt.
-                    string bolAllowIdle = (IsolatedStorageSettings.ApplicationSettings["AllowIdle"]).ToString();
-                    if (bolAllowIdle == "0")
+                    string strAllowIdle = (IsolatedStorageSettings.ApplicationSettings["AllowIdle"]).ToString();
+                    if (strAllowIdle == "0")
                     {
                         if (MessageBox.Show("The sleep timer will only work if the app is allowed to run while the lockscreen is enabled. Allow app to run behind the lockscreen?", "Sleep Timer", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                         {
@@ -197,14 +197,14 @@ namespace MyMusicSearch
                     if (lstMySongs.Count > 0)
                     {
                         listBoxGuide.ItemsSource = lstMySongs;
-                        intPlayCount = 0;
-                        sngMySong = lstMySongs[intPlayCount];
+                        intPlayIndex = 0;
+                        sngMySong = lstMySongs[intPlayIndex];
                         LoadSongInfo();
                         PlaySong();
                         AddToHubHistory();
                     }
                     else
-                        intPlayCount = 0;
+                        intPlayIndex = 0;
                 }
             }
             catch (Exception ex)
@@ -302,19 +302,19 @@ namespace MyMusicSearch
         {
             try
             {
-                intPlayCount = intPlayCount + 1;
+                intPlayIndex = intPlayIndex + 1;
                 // This only moves forward within the list. At the end the index is held at the
                 // last song, for example 4 with 5 songs. With an empty list it becomes -1, which
                 // prev clamps back to 0.
-                if (intPlayCount < lstMySongs.Count)
+                if (intPlayIndex < lstMySongs.Count)
                 {
-                    sngMySong = lstMySongs[intPlayCount];
+                    sngMySong = lstMySongs[intPlayIndex];
                     LoadSongInfo();
                     PlaySong();
                     AddToHubHistory();
                 }
                 else
-                    intPlayCount = lstMySongs.Count - 1;
+                    intPlayIndex = lstMySongs.Count - 1;
             }
             catch (Exception ex)
             {
@@ -339,8 +339,8 @@ namespace MyMusicSearch
                         bolUserPaused = false;
                         if (lstMySongs.Count > 0)
                         {
-                            intPlayCount = 0;
-                            sngMySong = lstMySongs[intPlayCount];
+                            intPlayIndex = 0;
+                            sngMySong = lstMySongs[intPlayIndex];
                             LoadSongInfo();
                             PlaySong();
                             AddToHubHistory();
@@ -358,9 +358,9 @@ namespace MyMusicSearch
 
                             if (lstMySongs.Count > 0)
                             {
-                                intPlayCount = 0;
+                                intPlayIndex = 0;
                                 listBoxGuide.ItemsSource = lstMySongs;
-                                sngMySong = lstMySongs[intPlayCount];
+                                sngMySong = lstMySongs[intPlayIndex];
                                 LoadSongInfo();
                                 PlaySong();
                                 AddToHubHistory();
@@ -384,13 +384,13 @@ namespace MyMusicSearch
         {
             try
             {
-                intPlayCount = intPlayCount - 1;
+                intPlayIndex = intPlayIndex - 1;
                 // Prev on the first song replays that same song instead of wrapping around.
-                if (intPlayCount < 0)
-                    intPlayCount = 0;
-                if (intPlayCount < lstMySongs.Count)
+                if (intPlayIndex < 0)
+                    intPlayIndex = 0;
+                if (intPlayIndex < lstMySongs.Count)
                 {
-                    sngMySong = lstMySongs[intPlayCount];
+                    sngMySong = lstMySongs[intPlayIndex];
                     LoadSongInfo();
                     PlaySong();
                     AddToHubHistory();
@@ -425,8 +425,8 @@ namespace MyMusicSearch
                             bolUserPaused = false;
                             if (lstMySongs.Count > 0)
                             {
-                                intPlayCount = 0;
-                                sngMySong = lstMySongs[intPlayCount];
+                                intPlayIndex = 0;
+                                sngMySong = lstMySongs[intPlayIndex];
                                 LoadSongInfo();
                                 PlaySong();
                                 AddToHubHistory();
@@ -442,9 +442,9 @@ namespace MyMusicSearch
 
                                 if (lstMySongs.Count > 0)
                                 {
-                                    intPlayCount = 0;
+                                    intPlayIndex = 0;
                                     listBoxGuide.ItemsSource = lstMySongs;
-                                    sngMySong = lstMySongs[intPlayCount];
+                                    sngMySong = lstMySongs[intPlayIndex];
                                     LoadSongInfo();
                                     PlaySong();
                                     AddToHubHistory();
@@ -507,17 +507,17 @@ namespace MyMusicSearch
 
 
                 // The list box is bound to lstMySongs, so the row index is the play index.
-                intPlayCount = listBoxGuide.SelectedIndex;
-                if (intPlayCount < lstMySongs.Count)
+                intPlayIndex = listBoxGuide.SelectedIndex;
+                if (intPlayIndex < lstMySongs.Count)
                 {
-                    sngMySong = lstMySongs[intPlayCount];
+                    sngMySong = lstMySongs[intPlayIndex];
                     LoadSongInfo();
                     PlaySong();
                     AddToHubHistory();
                     MyPivot.SelectedIndex = 0;
                 }
                 else
-                    intPlayCount = lstMySongs.Count - 1;
+                    intPlayIndex = lstMySongs.Count - 1;
 
                 // Clearing the selection lets the same row be tapped again. It also raises this
                 // handler again with -1, which the check above ignores.
@@ -583,10 +583,10 @@ namespace MyMusicSearch
                         // play, or this branch skips a track or stops advancing.
                         if (!bolUserPaused)
                         {
-                            intPlayCount = intPlayCount + 1;
-                            if (intPlayCount < lstMySongs.Count)
+                            intPlayIndex = intPlayIndex + 1;
+                            if (intPlayIndex < lstMySongs.Count)
                             {
-                                sngMySong = lstMySongs[intPlayCount];
+                                sngMySong = lstMySongs[intPlayIndex];
                                 LoadSongInfo();
                                 PlaySong();
                                 AddToHubHistory();
@@ -597,7 +597,7 @@ namespace MyMusicSearch
                                 // last song so that prev still works. For example, with 3 songs
                                 // the index goes from 2 to 3 and is set back to 2.
                                 StopPlayingSong();
-                                intPlayCount = lstMySongs.Count - 1;
+                                intPlayIndex = lstMySongs.Count - 1;
                             }
                         }
                         break;
