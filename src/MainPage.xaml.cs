@@ -75,8 +75,7 @@ namespace MyMusicSearch
                         FrameworkDispatcher.Update();
                     }
                     catch { }
-                }
-                ;
+                };
                 dt.Start();
                 MediaPlayer.MediaStateChanged += new EventHandler<EventArgs>(MediaPlayer_MediaStateChanged);
                 //Set application name and version 
@@ -88,7 +87,7 @@ namespace MyMusicSearch
                 // If setup fails, the page returns before hooking OnLoaded, so the sleep timer is
                 // never created.
                 return;
-            };
+            }
 
             Loaded += new RoutedEventHandler(OnLoaded);
         }
@@ -103,7 +102,7 @@ namespace MyMusicSearch
                 {
                     // The stored setting is the string "0" or "1". Only "0" asks again, and any
                     // other value disables idle detection without a prompt.
-                    string strAllowIdle = (IsolatedStorageSettings.ApplicationSettings["AllowIdle"]).ToString();
+                    string strAllowIdle = IsolatedStorageSettings.ApplicationSettings["AllowIdle"].ToString();
                     if (strAllowIdle == "0")
                     {
                         if (MessageBox.Show("The sleep timer will only work if the app is allowed to run while the lockscreen is enabled. Allow app to run behind the lockscreen?", "Sleep Timer", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
@@ -163,8 +162,7 @@ namespace MyMusicSearch
                         // one test applies and each song is added at most once.
                         if (radioButton1.IsChecked == true)
                         {
-                            strComparison = (song.Name).ToString();
-                            strComparison = strComparison.ToUpper();
+                            strComparison = song.Name.ToUpper();
                             if (strComparison.Contains(strSearch))
                             {
                                 lstMySongs.Add(song);
@@ -172,8 +170,7 @@ namespace MyMusicSearch
                         }
                         if (radioButton2.IsChecked == true)
                         {
-                            strComparison = (song.Album.Name).ToString();
-                            strComparison = strComparison.ToUpper();
+                            strComparison = song.Album.Name.ToUpper();
                             if (strComparison.Contains(strSearch))
                             {
                                 lstMySongs.Add(song);
@@ -181,8 +178,7 @@ namespace MyMusicSearch
                         }
                         if (radioButton3.IsChecked == true)
                         {
-                            strComparison = (song.Artist.Name).ToString();
-                            strComparison = strComparison.ToUpper();
+                            strComparison = song.Artist.Name.ToUpper();
                             if (strComparison.Contains(strSearch))
                             {
                                 lstMySongs.Add(song);
